@@ -60,14 +60,12 @@ namespace ConsoleApplication1
             try
             {
                 CspParameters cspParams;
-                cspParams = new CspParameters(1, container_);
-                cspParams.Flags = CspProviderFlags.UseDefaultKeyContainer;
+                cspParams = new CspParameters(24, null, container_);
+                cspParams.Flags = container_ == "" ? CspProviderFlags.UseDefaultKeyContainer : CspProviderFlags.NoFlags;
                 RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(cspParams);
                 string textoAssinar = naturezaString_ + assinar_;
                 
-                // ASCII turns each non-ASCII character into '?', so the signature covers that
-                // substituted text.
-                byte[] signedData = Encoding.ASCII.GetBytes(textoAssinar);
+                byte[] signedData = Encoding.UTF8.GetBytes(textoAssinar);
                 byte[] signature = rsa.SignData(signedData, "SHA256");
                 string result = Convert.ToBase64String(signature);
                 bool resultVerify = rsa.VerifyData(signedData, "SHA256", signature);

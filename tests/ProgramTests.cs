@@ -24,10 +24,8 @@ public class ProgramTests
     {
         string linha = Run(null, "testes", "natureza", "ação");
 
-        var cspParams = new CspParameters(1, "testes");
-        cspParams.Flags = CspProviderFlags.UseDefaultKeyContainer;
-        var rsa = new RSACryptoServiceProvider(cspParams);
-        Assert.True(rsa.VerifyData(Encoding.ASCII.GetBytes("natureza" + "ação"), "SHA256", Convert.FromBase64String(linha)));
+        var rsa = new RSACryptoServiceProvider(new CspParameters(24, null, "testes"));
+        Assert.True(rsa.VerifyData(Encoding.UTF8.GetBytes("natureza" + "ação"), "SHA256", Convert.FromBase64String(linha)));
     }
 
     [Fact]
